@@ -1,0 +1,332 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// Token: 0x0200008D RID: 141
+public class Tanshe : MonoBehaviour
+{
+	// Token: 0x060009A7 RID: 2471 RVA: 0x0000F6D2 File Offset: 0x0000D8D2
+	private void Awake()
+	{
+		this.m_RectTransform = base.transform.parent.GetComponent<RectTransform>();
+		this.sp = base.GetComponent<SpringJoint2D>();
+		this.line = base.GetComponent<LineRenderer>();
+	}
+
+	// Token: 0x060009A8 RID: 2472 RVA: 0x0000F6FC File Offset: 0x0000D8FC
+	private void Start()
+	{
+		this.Itemcreat1();
+	}
+
+	// Token: 0x060009A9 RID: 2473 RVA: 0x000414C0 File Offset: 0x0003F6C0
+	private void Update()
+	{
+		// Touch input repeats the OnMouseDown/OnMouseUp logic below; both paths gate on isClick so
+		// a release only fires after a press set it to 1.
+		if (Input.touchCount > 0)
+		{
+			Touch touch = Input.GetTouch(0);
+			if (touch.phase == TouchPhase.Began)
+			{
+				int fingerId = Input.GetTouch(0).fingerId;
+				// Touches that start over a UI element are ignored so buttons don't also start a
+				// pull.
+				if (!EventSystem.current.IsPointerOverGameObject(fingerId))
+				{
+					if (this.gm.item)
+					{
+						this.isClick = 1;
+						// Spring frequency 2 holds the piece to the anchor while pulling; 0 on
+						// release lets it go.
+						this.sp.frequency = 2f;
+						if (this.fuzhu)
+						{
+							this.line.enabled = true;
+						}
+						SoundManager._instance.Play("拉弓", "2D");
+					}
+				}
+			}
+		}
+		if (Input.touchCount > 0)
+		{
+			Touch touch2 = Input.GetTouch(0);
+			if (touch2.phase == TouchPhase.Ended)
+			{
+				int fingerId2 = Input.GetTouch(0).fingerId;
+				if (!EventSystem.current.IsPointerOverGameObject(fingerId2))
+				{
+					// isClick must be 1, so a release without a prior press on the sling fires
+					// nothing.
+					if (this.gm.item && this.isClick == 1)
+					{
+						this.isClick = 2;
+						this.sp.frequency = 0f;
+						// The extra pieces fan out sideways from the anchor: i=0 gives +30, i=1
+						// gives -30, i=2 gives +60, i=3 gives -60, alternating sides and widening
+						// by 30 every two pieces.
+						this.gm.item.GetComponent<Item>().Star = false;
+						this.gm.item.GetComponent<Item>().v3 = this.v2;
+						for (int i = 0; i < this.gm.branch; i++)
+						{
+							Item item = this.Itemcreat(false);
+							int num = (i + 2) % 2;
+							if (num > 0)
+							{
+								num = -1;
+							}
+							else
+							{
+								num = 1;
+							}
+							item.v3 = this.dangong.transform.localPosition + new Vector3((float)(30 * num * (i / 2 + 1)), 0f, 0f) - base.transform.localPosition;
+							item.Star = false;
+						}
+						this.line.enabled = false;
+						SoundManager._instance.Play("射箭", "2D");
+						// The current piece is released from gm.item after 0.1 s so the follow
+						// step below stops moving it; the next piece is loaded after
+						// gm.tanshespeed seconds.
+						base.Invoke("fly", 0.1f);
+						base.Invoke("Itemcreat1", this.gm.tanshespeed);
+					}
+				}
+			}
+		}
+		// While pulling, the pull point follows the pointer but is kept between 0.5 and
+		// distanceMax world units from the anchor.
+		if (this.isClick == 1)
+		{
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(this.m_RectTransform, Input.mousePosition, Camera.main, out this.pos);
+			base.transform.localPosition = this.pos;
+			if (Vector3.Distance(base.transform.position, this.dangong.position) > this.distanceMax)
+			{
+				Vector3 normalized = (base.transform.position - this.dangong.position).normalized;
+				normalized *= this.distanceMax;
+				base.transform.position = normalized + this.dangong.position;
+			}
+			else if (Vector3.Distance(base.transform.position, this.dangong.position) < 0.5)
+			{
+				Vector3 normalized2 = (base.transform.position - this.dangong.position).normalized;
+				normalized2 *= 0.5f;
+				base.transform.position = normalized2 + this.dangong.position;
+			}
+			// v2 is the launch vector from the pull point back to the anchor; it is handed to the
+			// piece on release.
+			this.v2 = this.dangong.transform.localPosition - base.transform.localPosition;
+			if (this.fuzhu)
+			{
+				this.line.SetPosition(0, base.transform.position);
+				this.line.SetPosition(1, this.v2);
+			}
+		}
+		// Until release the loaded piece tracks the pull point, with z forced to 0.
+		if (this.isClick != 2)
+		{
+			if (this.gm.item)
+			{
+				this.gm.item.transform.position = base.transform.position;
+				// This overwrites the world position just set with the piece's local x and y.
+				this.gm.item.transform.position = new Vector3(this.gm.item.transform.localPosition.x, this.gm.item.transform.localPosition.y, 0f);
+			}
+		}
+		this.Line();
+	}
+
+	// Token: 0x060009AA RID: 2474 RVA: 0x0000F704 File Offset: 0x0000D904
+	public void Fuzhu_up()
+	{
+		// Costs 3 coins; UIManager.Money only enables the matching button at 3 coins or more.
+		this.gm.um.Money(-3);
+		this.fuzhu = true;
+	}
+
+	// Token: 0x060009AB RID: 2475 RVA: 0x0004196C File Offset: 0x0003FB6C
+	private void OnMouseDown()
+	{
+		if (this.gm.item)
+		{
+			this.isClick = 1;
+			this.sp.frequency = 2f;
+			if (this.fuzhu)
+			{
+				this.line.enabled = true;
+			}
+			SoundManager._instance.Play("拉弓", "2D");
+		}
+	}
+
+	// Token: 0x060009AC RID: 2476 RVA: 0x000419D4 File Offset: 0x0003FBD4
+	private void OnMouseUp()
+	{
+		if (this.gm.item && this.isClick == 1)
+		{
+			this.isClick = 2;
+			this.sp.frequency = 0f;
+			this.gm.item.GetComponent<Item>().Star = false;
+			this.gm.item.GetComponent<Item>().v3 = this.v2;
+			for (int i = 0; i < this.gm.branch; i++)
+			{
+				Item item = this.Itemcreat(false);
+				int num = (i + 2) % 2;
+				if (num > 0)
+				{
+					num = -1;
+				}
+				else
+				{
+					num = 1;
+				}
+				item.v3 = this.dangong.transform.localPosition + new Vector3((float)(30 * num * (i / 2 + 1)), 0f, 0f) - base.transform.localPosition;
+				item.Star = false;
+			}
+			this.line.enabled = false;
+			SoundManager._instance.Play("射箭", "2D");
+			base.Invoke("fly", 0.1f);
+			base.Invoke("Itemcreat1", this.gm.tanshespeed);
+		}
+	}
+
+	// Token: 0x060009AD RID: 2477 RVA: 0x00041B28 File Offset: 0x0003FD28
+	private void Line()
+	{
+		this.rightline.SetPosition(0, this.righttrans_dg.position);
+		this.rightline.SetPosition(1, this.righttrans.position);
+		this.leftline.SetPosition(0, this.lefttrans_dg.position);
+		this.leftline.SetPosition(1, this.lefttrans.position);
+	}
+
+	// Token: 0x060009AE RID: 2478 RVA: 0x0000F71E File Offset: 0x0000D91E
+	public void fly()
+	{
+		this.gm.item = null;
+	}
+
+	// Token: 0x060009AF RID: 2479 RVA: 0x00041BA4 File Offset: 0x0003FDA4
+	public void Itemcreat1()
+	{
+		// Loads the next piece, then advances the preview queue: slots 0 and 1 take the ids from
+		// slots 1 and 2, and slot 2 cycles 0→1→2→0. itemidlist needs at least three entries and
+		// imglist as many entries as the rebuilt list.
+		this.Itemcreat(true);
+		// Slot 0 is consumed; it is marked -1 before the shift overwrites it.
+		this.itemidlist[0] = -1;
+		List<int> list = new List<int>();
+		for (int i = 0; i < this.itemidlist.Count; i++)
+		{
+			if (i > 1)
+			{
+				switch (this.itemidlist[2])
+				{
+				case 0:
+					list.Add(1);
+					continue;
+				case 1:
+					list.Add(2);
+					continue;
+				case 2:
+					break;
+				default:
+					continue;
+				}
+				list.Add(0);
+			}
+			else
+			{
+				list.Add(this.itemidlist[i + 1]);
+			}
+		}
+		for (int j = 0; j < list.Count; j++)
+		{
+			this.itemidlist[j] = list[j];
+			this.imglist[j].sprite = this.spritelist[list[j]];
+		}
+	}
+
+	// Token: 0x060009B0 RID: 2480 RVA: 0x00041C94 File Offset: 0x0003FE94
+	public Item Itemcreat(bool gmitem = true)
+	{
+		this.isClick = 0;
+		GameObject gameObject = LomList._instace.Pop();
+		gameObject.transform.SetParent(this.itemcos, false);
+		if (gmitem)
+		{
+			this.gm.item = gameObject;
+		}
+		Item component = gameObject.GetComponent<Item>();
+		component.tanshe = base.gameObject;
+		// A one-shot gm.Item_id overrides the queued id and is cleared to -1 after one use.
+		if (this.gm.Item_id == -1)
+		{
+			component.Setid(this.itemidlist[0]);
+		}
+		else
+		{
+			component.Setid(this.gm.Item_id);
+			this.gm.Item_id = -1;
+		}
+		return component;
+	}
+
+	// Token: 0x0400062F RID: 1583
+	public Transform dangong;
+
+	// Token: 0x04000630 RID: 1584
+	public float distanceMax;
+
+	// Token: 0x04000631 RID: 1585
+	public Transform righttrans;
+
+	// Token: 0x04000632 RID: 1586
+	public Transform lefttrans;
+
+	// Token: 0x04000633 RID: 1587
+	public Transform righttrans_dg;
+
+	// Token: 0x04000634 RID: 1588
+	public Transform lefttrans_dg;
+
+	// Token: 0x04000635 RID: 1589
+	public LineRenderer rightline;
+
+	// Token: 0x04000636 RID: 1590
+	public LineRenderer leftline;
+
+	// Token: 0x04000637 RID: 1591
+	public Transform itemcos;
+
+	// Token: 0x04000638 RID: 1592
+	public List<int> itemidlist;
+
+	// Token: 0x04000639 RID: 1593
+	public List<Image> imglist;
+
+	// Token: 0x0400063A RID: 1594
+	public List<Sprite> spritelist;
+
+	// Token: 0x0400063B RID: 1595
+	public bool fuzhu;
+
+	// Token: 0x0400063C RID: 1596
+	public GameManager gm;
+
+	// Token: 0x0400063D RID: 1597
+	private SpringJoint2D sp;
+
+	// Token: 0x0400063E RID: 1598
+	private RectTransform m_RectTransform;
+
+	// Token: 0x0400063F RID: 1599
+	private LineRenderer line;
+
+	// Token: 0x04000640 RID: 1600
+	private int isClick;
+
+	// Token: 0x04000641 RID: 1601
+	private Vector2 pos;
+
+	// Token: 0x04000642 RID: 1602
+	private Vector2 v2;
+}
