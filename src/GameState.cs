@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 // Token: 0x020000A6 RID: 166
 public enum GameState

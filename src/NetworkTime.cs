@@ -4,6 +4,7 @@ using UnityEngine;
 public class NetworkTime : MonoBehaviour
 {
     public string monthAndDay="";
+    public string url = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
     public static NetworkTime _instance;
     void Awake()
     {
@@ -19,7 +20,7 @@ public class NetworkTime : MonoBehaviour
     /// </summary>
     IEnumerator GetTime()
     {
-        WWW www = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+        WWW www = new WWW(url);
         yield return new WaitUntil(()=>www.isDone);
         if(www.text == "" || www.text.Trim() == ""){
             Xinxi_ui._instance.TextShow("请检查网络，否则无法进行每日领取金币。");
