@@ -84,6 +84,7 @@ public class Item : MonoBehaviour
             if (coll.transform.tag == "Wall")
             {
                 LomList._instace.Push_Enemy(gameObject);
+                gm.Itemenemy_count();
                 if (gm.hp > 0)
                 {
                     // An enemy reaching the wall costs one hp, and hp never drops below 0.

@@ -58,6 +58,11 @@ public class Reward : MonoBehaviour
         // GameStart releases the wait in RewardCreat and lets GameManager.Update start the next
         // layer.
         gm.gs = GameState.GameStart;
+        // The shown cards go back to the pool, so the next reward shows only its own cards.
+        for (int i = 0; i < gm.Rewardcos.childCount; i++)
+        {
+            LomList._instace.Reward_Push(gm.Rewardcos.GetChild(i).gameObject);
+        }
         gm.Rewardcos.gameObject.SetActive(false);
     }
 
