@@ -30,7 +30,7 @@ public static class Program
             if (line.Trim() == "") continue;
             Console.WriteLine("> " + line.Trim());
             if (Do(scene, line)) Console.Write(Screen(scene));
-            else Console.WriteLine("unknown command: " + line.Trim() + "\n" + Commands);
+            else Console.WriteLine("unknown command or argument: " + line.Trim() + "\n" + Commands);
         }
     }
 

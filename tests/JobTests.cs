@@ -73,13 +73,7 @@ public class JobTests
     public void Level_mode_starts_the_next_layer_when_the_last_enemy_reaches_the_wall()
     {
         var s = Play.Load();
-        Play.Do("level");
-        Assert.Equal(15, s.gm.enemynum);
-        Play.Do("wait 5");
-        Assert.Equal(14, s.gm.enemynum);
-        s.gm.enemynum = 0;
-        Play.Enemy(0, -5.1f);
-        Play.Do("wait 0.1");
+        Play.EndLayer(1);
         Assert.Equal("2/3", s.um.hptxt.text);
         Assert.Equal(2, s.gm.gklayer);
         Assert.Equal(30, s.gm.enemynum);
@@ -89,12 +83,7 @@ public class JobTests
     public void Every_third_layer_offers_three_cards_and_a_pick_upgrades_and_goes_on()
     {
         var s = Play.Load();
-        Play.Do("level");
-        Play.Do("wait 5");
-        s.gm.gklayer = 3;
-        s.gm.enemynum = 0;
-        Play.Enemy(0, -5.1f);
-        Play.Do("wait 0.1");
+        Play.EndLayer(3);
         var cards = Play.Cards();
         Assert.Equal(3, cards.Length);
         int id = cards[0].rewardid;

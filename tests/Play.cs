@@ -40,6 +40,17 @@ public static class Play
         return enemy;
     }
 
+    /// <summary>Level mode with one enemy out; then the budget of the given layer is used up and its last enemy reaches the wall.</summary>
+    public static void EndLayer(int layer)
+    {
+        Do("level");
+        Do("wait 5");
+        scene.gm.gklayer = layer;
+        scene.gm.enemynum = 0;
+        Enemy(0, -5.1f);
+        Do("wait 0.1");
+    }
+
     public static Item Loaded => scene.gm.item.GetComponent<Item>();
 
     static T[] Shown<T>(Transform holder) => Enumerable.Range(0, holder.childCount).Select(holder.GetChild)

@@ -117,15 +117,10 @@ public class RuleTests
     public void Capped_upgrades_are_left_out_of_the_cards()
     {
         var s = Play.Load();
-        Play.Do("level");
-        Play.Do("wait 5");
         s.gm.stretch = 5;
         s.gm.through = 3;
         s.gm.branch = 6;
-        s.gm.gklayer = 3;
-        s.gm.enemynum = 0;
-        Play.Enemy(0, -5.1f);
-        Play.Do("wait 0.1");
+        Play.EndLayer(3);
         var card = Assert.Single(Play.Cards());
         Assert.Equal(4, card.rewardid);
         Assert.Equal("分列", card.nametxt.text);
@@ -135,12 +130,7 @@ public class RuleTests
     public void Layers_other_than_every_third_go_straight_on()
     {
         var s = Play.Load();
-        Play.Do("level");
-        Play.Do("wait 5");
-        s.gm.gklayer = 2;
-        s.gm.enemynum = 0;
-        Play.Enemy(0, -5.1f);
-        Play.Do("wait 0.1");
+        Play.EndLayer(2);
         Assert.Empty(Play.Cards());
         Assert.Equal(3, s.gm.gklayer);
         Assert.Equal(45, s.gm.enemynum);
