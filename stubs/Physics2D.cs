@@ -51,11 +51,7 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) ignored.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
-            else ignored.ExceptWith(new[] { (layer1, layer2), (layer2, layer1) });
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2) => ignored.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
 
         internal static void Reset()
         {
