@@ -85,15 +85,16 @@ public static class Program
         return true;
     }
 
-    static Reward[] Cards(Scene scene) => Enumerable.Range(0, scene.gm.Rewardcos.childCount)
-        .Select(i => scene.gm.Rewardcos.GetChild(i)).Where(t => t.gameObject.activeInHierarchy)
-        .Select(t => t.GetComponent<Reward>()).ToArray();
+    /// <summary>The T of each child of holder that is shown.</summary>
+    public static T[] Shown<T>(Transform holder) => Enumerable.Range(0, holder.childCount).Select(holder.GetChild)
+        .Where(t => t.gameObject.activeInHierarchy).Select(t => t.GetComponent<T>()).ToArray();
+
+    static Reward[] Cards(Scene scene) => Shown<Reward>(scene.gm.Rewardcos);
 
     static bool At(GameObject panel, Transform place) => Vector3.Distance(panel.transform.position, place.position) < 0.01f;
 
-    static string Pieces(Transform holder, GameObject except) => string.Join("  ", Enumerable.Range(0, holder.childCount)
-        .Select(i => holder.GetChild(i).gameObject).Where(g => g.activeSelf && g != except)
-        .Select(g => g.GetComponent<Item>().ID + "@" + g.transform.position));
+    static string Pieces(Transform holder, GameObject except) => string.Join("  ", Shown<Item>(holder)
+        .Where(p => p.gameObject != except).Select(p => p.ID + "@" + p.transform.position));
 
     public static string Screen(Scene scene)
     {

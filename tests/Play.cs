@@ -53,12 +53,9 @@ public static class Play
 
     public static Item Loaded => scene.gm.item.GetComponent<Item>();
 
-    static T[] Shown<T>(Transform holder) => Enumerable.Range(0, holder.childCount).Select(holder.GetChild)
-        .Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<T>()).ToArray();
-
-    public static Item[] Enemies() => Shown<Item>(scene.gm.Itemcos_enmy);
-    public static Item[] Flying() => Shown<Item>(scene.ts.itemcos).Where(p => p.gameObject != scene.gm.item).ToArray();
-    public static Reward[] Cards() => Shown<Reward>(scene.gm.Rewardcos);
+    public static Item[] Enemies() => Program.Shown<Item>(scene.gm.Itemcos_enmy);
+    public static Item[] Flying() => Program.Shown<Item>(scene.ts.itemcos).Where(p => p.gameObject != scene.gm.item).ToArray();
+    public static Reward[] Cards() => Program.Shown<Reward>(scene.gm.Rewardcos);
 
     /// <summary>The upgrade levels by reward id: 1 stretch, 2 through, 3 branch, 4 split.</summary>
     public static int[] Upgrades() => new[] { 0, scene.gm.stretch, scene.gm.through, scene.gm.branch, scene.gm.split };
