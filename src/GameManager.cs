@@ -66,8 +66,8 @@ public class GameManager: MonoBehaviour
     {
        
         // In level mode the next layer starts once the spawner has used up this layer's enemy
-        // budget and the state is back at GameStart. Itemenemy_count or Reward.ButtonDown sets
-        // that state.
+        // budget and the state is back at GameStart. Itemenemy_count, Reward.ButtonDown or a
+        // reward with no card to offer sets that state.
         if (gk_id == 2)
         {
             if (gs == GameState.GameStart && enemynum <= 0)
@@ -122,7 +122,10 @@ public class GameManager: MonoBehaviour
         }
         else if (gk_id == 2)
         {
-            // Called before the spawner starts so the first layer already has an enemy budget.
+            // A level run starts at layer 1, with no budget left over from an earlier run. Called
+            // before the spawner starts so the first layer already has an enemy budget.
+            gklayer = 0;
+            enemynum = 0;
             Gklayer_add();
             StartCoroutine("RewardCreat");
         }
@@ -184,6 +187,8 @@ public class GameManager: MonoBehaviour
         {
             LomList._instace.Push_Enemy(Itemcos_enmy.transform.GetChild(i).gameObject);
         }
+        // The cleared field may end a level layer whose budget is used up.
+        Itemenemy_count();
         StartCoroutine("Nandu");
         iTween.MoveTo(um.Xiaoxiobj, um.leftpos.position, 1);
     }
@@ -244,6 +249,12 @@ public class GameManager: MonoBehaviour
                 {
                     rewardlist.Add(i + 1);
                 }
+            }
+            // With every upgrade at its cap there is no card to pick, so the level goes straight on.
+            if (rewardlist.Count == 0)
+            {
+                Rewardcos.gameObject.SetActive(false);
+                gs = GameState.GameStart;
             }
 
             // At most three cards are shown. Ids are drawn with replacement, so two cards can show

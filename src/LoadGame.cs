@@ -26,8 +26,9 @@ public class LoadGame:MonoBehaviour
     }
 
     /// <summary>
-    /// Fills a Save with the current best score and money. If any .txt exists under the save
-    /// folder, the old file is read first so its time survives when time is 0.
+    /// Fills a Save with the current best score and money. If Bybin.txt exists under the save
+    /// folder, the old file is read first so its time survives when time is 0; a file that can't
+    /// be read is replaced.
     /// </summary>
     Save CreateSaveGo(int time)
     {
@@ -49,7 +50,7 @@ public class LoadGame:MonoBehaviour
             var files = new DirectoryInfo(path).GetFiles("*", SearchOption.AllDirectories);
             foreach (var file in files)
             {
-                if (file.Name.EndsWith(".txt"))
+                if (file.Name == "Bybin.txt")
                 {
                     BinaryFormatter bf1 = new BinaryFormatter();
                     bf1.Binder = new SaveBinder();
@@ -62,8 +63,16 @@ public class LoadGame:MonoBehaviour
                     {
                         file1 = File.Open(Application.persistentDataPath + "/Bybin.txt", FileMode.Open);
                     }
-                    save = (Save)bf1.Deserialize(file1);
-                    file1.Close();
+                    try
+                    {
+                        using (file1)
+                        {
+                            save = (Save)bf1.Deserialize(file1);
+                        }
+                    }
+                    catch (SerializationException)
+                    {
+                    }
                     save.integral_max = um.integral_max;
                     save.money = um.money;
                     if(time != 0) {
@@ -137,9 +146,11 @@ public class LoadGame:MonoBehaviour
         {
             file = File.Open(Application.persistentDataPath + "/Bybin.txt", FileMode.Open);
         }
-        Save save = (Save)bf.Deserialize(file);
-        file.Close();
-        return save.money;
+        using (file)
+        {
+            Save save = (Save)bf.Deserialize(file);
+            return save.money;
+        }
     }
 
     void SetGame(Save save,bool id)
@@ -189,12 +200,15 @@ public class LoadGame:MonoBehaviour
         {
             file1 = File.Open(Application.persistentDataPath + "/Bybin.txt", FileMode.Open);
         }
-        Save save = (Save)bf1.Deserialize(file1);
-        file1.Close();
-        // Errors in SetGame are swallowed, but read and deserialize errors still reach the caller.
+        // A save that can't be read is taken as none, and errors in SetGame are swallowed; the file
+        // is closed either way.
         try
         {
-            SetGame(save,id);
+            using (file1)
+            {
+                Save save = (Save)bf1.Deserialize(file1);
+                SetGame(save,id);
+            }
         }
         catch
         {

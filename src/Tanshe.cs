@@ -119,7 +119,7 @@ public class Tanshe : MonoBehaviour
 			if (this.fuzhu)
 			{
 				this.line.SetPosition(0, base.transform.position);
-				this.line.SetPosition(1, this.v2);
+				this.line.SetPosition(1, base.transform.position + (Vector3)this.v2);
 			}
 		}
 		// Until release the loaded piece tracks the pull point, with z forced to 0.
@@ -248,11 +248,13 @@ public class Tanshe : MonoBehaviour
 	// Token: 0x060009B0 RID: 2480 RVA: 0x00041C94 File Offset: 0x0003FE94
 	public Item Itemcreat(bool gmitem = true)
 	{
-		this.isClick = 0;
 		GameObject gameObject = LomList._instace.Pop();
 		gameObject.transform.SetParent(this.itemcos, false);
 		if (gmitem)
 		{
+			// Only a newly loaded piece ends the shot; the extra pieces of a release or a split
+			// leave the pull as it is.
+			this.isClick = 0;
 			this.gm.item = gameObject;
 		}
 		Item component = gameObject.GetComponent<Item>();

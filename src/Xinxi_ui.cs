@@ -25,7 +25,9 @@ public class Xinxi_ui : MonoBehaviour
 				this.time = 0f;
 				this.text.color = new Color(255f, 255f, 255f, 0f);
 				this.img.color = new Color(255f, 255f, 255f, 0f);
+				this.ColorAlpha = 0f;
 				base.gameObject.SetActive(false);
+				return;
 			}
 			// Alpha rises at 0.5 per second until it reaches 0.95, then falls until it reaches
 			// 0.5, so once shown the message pulses and never drops below about half alpha.

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,9 @@ public class JobTests
     public void Start_shows_the_saved_coins_and_best()
     {
         var s = Play.Load();
+        string save = Path.Combine(Application.dataPath, "Resources", "Bybin.txt");
+        // Another text file beside the save doesn't stand in for it.
+        File.WriteAllText(Path.Combine(Application.dataPath, "Resources", "notes.txt"), "");
         Play.Do("wait 0.1");
         Assert.Equal("0", s.um.moneytxt.text);
         Assert.Equal("3/3", s.um.hptxt.text);
@@ -24,6 +28,16 @@ public class JobTests
         again.um.money = 100;
         again.um.Money(1);
         Assert.Equal(8, again.um.money);
+
+        // A save cut short is taken as none, and the next save replaces it.
+        File.WriteAllText(save, "cut short");
+        var cut = Play.Load(Application.dataPath);
+        Play.Do("wait 0.1");
+        Assert.Equal("3/3", cut.um.hptxt.text);
+        cut.um.Money(2);
+        Play.Load(Application.dataPath);
+        Play.Do("wait 0.1");
+        Assert.Equal("2", Play.scene.um.moneytxt.text);
     }
 
     [Fact]
@@ -77,6 +91,21 @@ public class JobTests
         Assert.Equal("2/3", s.um.hptxt.text);
         Assert.Equal(2, s.gm.gklayer);
         Assert.Equal(30, s.gm.enemynum);
+
+        // A restart that clears the field of a used-up layer goes on to the next one.
+        Play.Do("wait 5");
+        Assert.Single(Play.Enemies());
+        s.gm.enemynum = 0;
+        s.gm.hp = 0;
+        Play.Do("restart");
+        Play.Do("wait 0.1");
+        Assert.Equal(3, s.gm.gklayer);
+
+        // A new level run starts at layer 1 again.
+        Play.Do("back");
+        Play.Do("level");
+        Assert.Equal(1, s.gm.gklayer);
+        Assert.Equal(15, s.gm.enemynum);
     }
 
     [Fact]
@@ -100,6 +129,16 @@ public class JobTests
         s.gm.gs = GameState.GameReward;
         Play.Do("wait 0.1");
         Assert.Equal(3, Play.Cards().Length);
+
+        // With every upgrade at its cap no card is shown and the level goes on.
+        Play.Do("card 1");
+        (s.gm.stretch, s.gm.through, s.gm.branch, s.gm.split) = (5, 3, 6, 6);
+        s.gm.gklayer = 9;
+        s.gm.enemynum = 0;
+        s.gm.gs = GameState.GameReward;
+        Play.Do("wait 0.1");
+        Assert.Empty(Play.Cards());
+        Assert.Equal(10, s.gm.gklayer);
     }
 
     [Fact]
@@ -180,11 +219,18 @@ public class JobTests
         Play.Do("aim");
         Assert.Equal("0", s.um.moneytxt.text);
         var line = s.ts.GetComponent<LineRenderer>();
-        Play.Do("pull 0 -6");
+        Play.Do("pull 1 -6");
         Assert.True(line.enabled);
         Assert.Equal(s.ts.transform.position, line.GetPosition(0));
+        Vector3 guide = line.GetPosition(1) - line.GetPosition(0);
+        var piece = Play.Loaded;
         Play.Do("release");
         Assert.False(line.enabled);
+        // The line runs from the pull point along the launch: the piece flies a tenth of it a second.
+        Play.Do("wait 0.2");
+        Vector2 velocity = piece.GetComponent<Rigidbody2D>().velocity;
+        Assert.Equal(guide.x / 10, velocity.x, 1);
+        Assert.Equal(guide.y / 10, velocity.y, 1);
     }
 
     [Fact]
