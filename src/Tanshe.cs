@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Token: 0x0200008D RID: 141
 public class Tanshe : MonoBehaviour
 {
-	// Token: 0x060009A7 RID: 2471 RVA: 0x0000F6D2 File Offset: 0x0000D8D2
 	private void Awake()
 	{
 		this.m_RectTransform = base.transform.parent.GetComponent<RectTransform>();
@@ -14,13 +12,11 @@ public class Tanshe : MonoBehaviour
 		this.line = base.GetComponent<LineRenderer>();
 	}
 
-	// Token: 0x060009A8 RID: 2472 RVA: 0x0000F6FC File Offset: 0x0000D8FC
 	private void Start()
 	{
 		this.Itemcreat1();
 	}
 
-	// Token: 0x060009A9 RID: 2473 RVA: 0x000414C0 File Offset: 0x0003F6C0
 	private void Update()
 	{
 		// Touch input repeats the OnMouseDown/OnMouseUp logic below; both paths gate on isClick so
@@ -135,7 +131,6 @@ public class Tanshe : MonoBehaviour
 		this.Line();
 	}
 
-	// Token: 0x060009AA RID: 2474 RVA: 0x0000F704 File Offset: 0x0000D904
 	public void Fuzhu_up()
 	{
 		// Costs 3 coins; UIManager.Money only enables the matching button at 3 coins or more.
@@ -143,7 +138,6 @@ public class Tanshe : MonoBehaviour
 		this.fuzhu = true;
 	}
 
-	// Token: 0x060009AB RID: 2475 RVA: 0x0004196C File Offset: 0x0003FB6C
 	private void OnMouseDown()
 	{
 		if (this.gm.item)
@@ -158,7 +152,6 @@ public class Tanshe : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060009AC RID: 2476 RVA: 0x000419D4 File Offset: 0x0003FBD4
 	private void OnMouseUp()
 	{
 		if (this.gm.item && this.isClick == 1)
@@ -189,7 +182,6 @@ public class Tanshe : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060009AD RID: 2477 RVA: 0x00041B28 File Offset: 0x0003FD28
 	private void Line()
 	{
 		this.rightline.SetPosition(0, this.righttrans_dg.position);
@@ -198,13 +190,11 @@ public class Tanshe : MonoBehaviour
 		this.leftline.SetPosition(1, this.lefttrans.position);
 	}
 
-	// Token: 0x060009AE RID: 2478 RVA: 0x0000F71E File Offset: 0x0000D91E
 	public void fly()
 	{
 		this.gm.item = null;
 	}
 
-	// Token: 0x060009AF RID: 2479 RVA: 0x00041BA4 File Offset: 0x0003FDA4
 	public void Itemcreat1()
 	{
 		// Loads the next piece, then advances the preview queue: slots 0 and 1 take the ids from
@@ -245,7 +235,6 @@ public class Tanshe : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060009B0 RID: 2480 RVA: 0x00041C94 File Offset: 0x0003FE94
 	public Item Itemcreat(bool gmitem = true)
 	{
 		GameObject gameObject = LomList._instace.Pop();
@@ -272,63 +261,43 @@ public class Tanshe : MonoBehaviour
 		return component;
 	}
 
-	// Token: 0x0400062F RID: 1583
 	public Transform dangong;
 
-	// Token: 0x04000630 RID: 1584
 	public float distanceMax;
 
-	// Token: 0x04000631 RID: 1585
 	public Transform righttrans;
 
-	// Token: 0x04000632 RID: 1586
 	public Transform lefttrans;
 
-	// Token: 0x04000633 RID: 1587
 	public Transform righttrans_dg;
 
-	// Token: 0x04000634 RID: 1588
 	public Transform lefttrans_dg;
 
-	// Token: 0x04000635 RID: 1589
 	public LineRenderer rightline;
 
-	// Token: 0x04000636 RID: 1590
 	public LineRenderer leftline;
 
-	// Token: 0x04000637 RID: 1591
 	public Transform itemcos;
 
-	// Token: 0x04000638 RID: 1592
 	public List<int> itemidlist;
 
-	// Token: 0x04000639 RID: 1593
 	public List<Image> imglist;
 
-	// Token: 0x0400063A RID: 1594
 	public List<Sprite> spritelist;
 
-	// Token: 0x0400063B RID: 1595
 	public bool fuzhu;
 
-	// Token: 0x0400063C RID: 1596
 	public GameManager gm;
 
-	// Token: 0x0400063D RID: 1597
 	private SpringJoint2D sp;
 
-	// Token: 0x0400063E RID: 1598
 	private RectTransform m_RectTransform;
 
-	// Token: 0x0400063F RID: 1599
 	private LineRenderer line;
 
-	// Token: 0x04000640 RID: 1600
 	private int isClick;
 
-	// Token: 0x04000641 RID: 1601
 	private Vector2 pos;
 
-	// Token: 0x04000642 RID: 1602
 	private Vector2 v2;
 }

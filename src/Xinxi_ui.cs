@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Token: 0x0200015C RID: 348
 public class Xinxi_ui : MonoBehaviour
 {
-	// Token: 0x06000D35 RID: 3381 RVA: 0x000590B2 File Offset: 0x000572B2
 	private void Awake()
 	{
 		// Hidden at Awake; TextShow re-enables it, and Update only runs while it is active.
@@ -12,7 +10,6 @@ public class Xinxi_ui : MonoBehaviour
 		base.gameObject.SetActive(false);
 	}
 
-	// Token: 0x06000D36 RID: 3382 RVA: 0x0005955C File Offset: 0x0005775C
 	private void Update()
 	{
 		if (base.gameObject.activeInHierarchy)
@@ -52,7 +49,6 @@ public class Xinxi_ui : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000D37 RID: 3383 RVA: 0x0001454C File Offset: 0x0001274C
 	public void TextShow(string txtbase)
 	{
 		// Calling this while a message is showing replaces the text but does not reset the 2.5 s
@@ -61,21 +57,15 @@ public class Xinxi_ui : MonoBehaviour
 		this.text.text = txtbase;
 	}
 
-	// Token: 0x04000CBE RID: 3262
 	public static Xinxi_ui _instance;
 
-	// Token: 0x04000CBF RID: 3263
 	public Image img;
 
-	// Token: 0x04000CC0 RID: 3264
 	public Text text;
 
-	// Token: 0x04000CC1 RID: 3265
 	public float time;
 
-	// Token: 0x04000CC2 RID: 3266
 	public float ColorAlpha;
 
-	// Token: 0x04000CC3 RID: 3267
 	private bool aple;
 }
