@@ -42,7 +42,7 @@ public class Item : MonoBehaviour
         }
        
         // Cleared so a pooled piece does not keep the push it had in its last life.
-        v3 = new Vector3(0, 0, 0); ;
+        v3 = new Vector3(0, 0, 0);
     }
 
     void FixedUpdate()
@@ -56,7 +56,7 @@ public class Item : MonoBehaviour
         if(gameObject.tag == "Enemy")
         {
             // Set every step, so collisions never push an enemy off its straight fall.
-            rb.velocity = Vector2.down * speed_enemy; ;
+            rb.velocity = Vector2.down * speed_enemy;
         }
     }
 
@@ -258,15 +258,15 @@ public class Item : MonoBehaviour
             }
             if (i < 5)
             {
-                item.transform.position = new Vector3(0.5f * o, 0.5f * o * (int)(i / 2), 0) + transform.position;
-                item.v3 = new Vector3(25 * o, 25 * o * (int)(i / 2), 0);
+                item.transform.position = new Vector3(0.5f * o, 0.5f * o * (i / 2), 0) + transform.position;
+                item.v3 = new Vector3(25 * o, 25 * o * (i / 2), 0);
             }
             else
             {
                 // From i=5 on, the row count restarts. For example, i=5 gives o=-1 and offset
                 // (-0.5,-0.5).
-                item.transform.localPosition = new Vector3(0.5f * o, 0.5f * o * ((int)((i - 4) / 2) + 1), 0) + transform.localPosition;
-                item.v3 = new Vector3(25 * o, 25 * o * ((int)((i - 4) / 2) + 1), 0);
+                item.transform.localPosition = new Vector3(0.5f * o, 0.5f * o * ((i - 4) / 2 + 1), 0) + transform.localPosition;
+                item.v3 = new Vector3(25 * o, 25 * o * ((i - 4) / 2 + 1), 0);
             }
             // Children collide at once, unlike a piece that has just been launched.
             item.Star = false;

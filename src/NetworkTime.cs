@@ -26,10 +26,8 @@ public class NetworkTime : MonoBehaviour
             Xinxi_ui._instance.TextShow("请检查网络，否则无法进行每日领取金币。");
         } else {
             var netDateTime = www.text.Substring(2);
-            DateTime dt = DateTime.MinValue;
-            dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 01, 01)).AddMilliseconds(Convert.ToDouble(netDateTime));
+            DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 01, 01)).AddMilliseconds(Convert.ToDouble(netDateTime));
 
-            netDateTime = dt.ToString();
             // Year followed by a two-digit month and day, so later days give larger integers when
             // compared.
             monthAndDay = dt.Year.ToString() + dt.Month.ToString("00") + dt.Day.ToString("00");

@@ -77,7 +77,7 @@ public class Tanshe : MonoBehaviour
 							{
 								num = 1;
 							}
-							item.v3 = this.dangong.transform.localPosition + new Vector3((float)(30 * num * (i / 2 + 1)), 0f, 0f) - base.transform.localPosition;
+							item.v3 = this.dangong.transform.localPosition + new Vector3(30 * num * (i / 2 + 1), 0f, 0f) - base.transform.localPosition;
 							item.Star = false;
 						}
 						this.line.enabled = false;
@@ -172,7 +172,7 @@ public class Tanshe : MonoBehaviour
 				{
 					num = 1;
 				}
-				item.v3 = this.dangong.transform.localPosition + new Vector3((float)(30 * num * (i / 2 + 1)), 0f, 0f) - base.transform.localPosition;
+				item.v3 = this.dangong.transform.localPosition + new Vector3(30 * num * (i / 2 + 1), 0f, 0f) - base.transform.localPosition;
 				item.Star = false;
 			}
 			this.line.enabled = false;

@@ -24,7 +24,7 @@ public class UnityAdsHelper : MonoBehaviour
 		if (Advertisement.IsReady(this.myPlacementId))
 		{
 			ShowOptions showOptions = new ShowOptions();
-			showOptions.resultCallback = new Action<ShowResult>(this.OnUnityAdsDidFinish);
+			showOptions.resultCallback = this.OnUnityAdsDidFinish;
 			Advertisement.Show(this.myPlacementId, showOptions);
 			return;
 		}
@@ -80,7 +80,6 @@ public class UnityAdsHelper : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 		}
 		Advertisement.Show(this.myPlacementId);
-		yield break;
 	}
 
 	public void OnUnityAdsDidError(string message)
