@@ -132,7 +132,7 @@ public class LoadGame:MonoBehaviour
     }
 
     //读取存档中的金币
-    public int SetMoney()
+    public int LoadMoney()
     {
         // Throws if no save file exists, and only money is returned.
         BinaryFormatter bf = new BinaryFormatter();

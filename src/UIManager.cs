@@ -93,7 +93,7 @@ public class UIManager : MonoBehaviour
 		// throws, the in-memory value is used.
 		try
 		{
-			this.money = LoadGame._instance.SetMoney();
+			this.money = LoadGame._instance.LoadMoney();
 		}
 		catch
 		{

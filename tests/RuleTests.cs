@@ -25,7 +25,7 @@ public class RuleTests
         {
             new BinaryFormatter().Serialize(file, new NotSave());
         }
-        Assert.Throws<SerializationException>(() => LoadGame._instance.SetMoney());
+        Assert.Throws<SerializationException>(() => LoadGame._instance.LoadMoney());
     }
 
     [Fact]
