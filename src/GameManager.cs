@@ -283,27 +283,27 @@ public class GameManager: MonoBehaviour
         
         // branch and split are halved before the cap check. Reward adds 2 to split per pick, so
         // split/2 counts picks.
-        int name = 0;
+        int level = 0;
         switch (iteminfo.id)
         {
             case 1:
-                name = stretch;
+                level = stretch;
                 break;
             case 2:
-                name = through;
+                level = through;
                 break;
             case 3:
-                name = branch/2;
+                level = branch/2;
                 break;
             case 4:
-                name = split/2;
+                level = split/2;
                 break;
             default:
                 break;
         }
         // Returns 0 for an unknown id or an upgrade already at its cap; 0 means the upgrade is not
         // offered.
-        if(name < iteminfo.num)
+        if(level < iteminfo.num)
         {
             return iteminfo.id;
         }

@@ -247,26 +247,26 @@ public class Item : MonoBehaviour
             item.transform.localScale = new Vector2(0.2f, 0.2f);
             // Sides alternate. For example, i=0 gives offset (0.5,0) and v3 (25,0), i=1 gives
             // (-0.5,0) and (-25,0), and i=2 gives (0.5,0.5) and (25,25).
-            int o = (i + 2) % 2;
-            if (o > 0)
+            int side = (i + 2) % 2;
+            if (side > 0)
             {
-                o = -1;
+                side = -1;
             }
             else
             {
-                o = 1;
+                side = 1;
             }
             if (i < 5)
             {
-                item.transform.position = new Vector3(0.5f * o, 0.5f * o * (i / 2), 0) + transform.position;
-                item.v3 = new Vector3(25 * o, 25 * o * (i / 2), 0);
+                item.transform.position = new Vector3(0.5f * side, 0.5f * side * (i / 2), 0) + transform.position;
+                item.v3 = new Vector3(25 * side, 25 * side * (i / 2), 0);
             }
             else
             {
-                // From i=5 on, the row count restarts. For example, i=5 gives o=-1 and offset
+                // From i=5 on, the row count restarts. For example, i=5 gives side=-1 and offset
                 // (-0.5,-0.5).
-                item.transform.localPosition = new Vector3(0.5f * o, 0.5f * o * ((i - 4) / 2 + 1), 0) + transform.localPosition;
-                item.v3 = new Vector3(25 * o, 25 * o * ((i - 4) / 2 + 1), 0);
+                item.transform.localPosition = new Vector3(0.5f * side, 0.5f * side * ((i - 4) / 2 + 1), 0) + transform.localPosition;
+                item.v3 = new Vector3(25 * side, 25 * side * ((i - 4) / 2 + 1), 0);
             }
             // Children collide at once, unlike a piece that has just been launched.
             item.Star = false;

@@ -135,8 +135,8 @@ public class LomList:MonoBehaviour
         else
         {
             GameObject go = Instantiate(rewary);
-            Reward item1 = go.GetComponent<Reward>();
-            item1.gm = gm;
+            Reward reward = go.GetComponent<Reward>();
+            reward.gm = gm;
             return go;
         } 
     }

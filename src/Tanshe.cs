@@ -48,11 +48,11 @@ public class Tanshe : MonoBehaviour
 		}
 		if (Input.touchCount > 0)
 		{
-			Touch touch2 = Input.GetTouch(0);
-			if (touch2.phase == TouchPhase.Ended)
+			Touch touch = Input.GetTouch(0);
+			if (touch.phase == TouchPhase.Ended)
 			{
-				int fingerId2 = Input.GetTouch(0).fingerId;
-				if (!EventSystem.current.IsPointerOverGameObject(fingerId2))
+				int fingerId = Input.GetTouch(0).fingerId;
+				if (!EventSystem.current.IsPointerOverGameObject(fingerId))
 				{
 					// isClick must be 1, so a release without a prior press on the sling fires
 					// nothing.
@@ -68,16 +68,16 @@ public class Tanshe : MonoBehaviour
 						for (int i = 0; i < this.gm.branch; i++)
 						{
 							Item item = this.Itemcreat(false);
-							int num = (i + 2) % 2;
-							if (num > 0)
+							int side = (i + 2) % 2;
+							if (side > 0)
 							{
-								num = -1;
+								side = -1;
 							}
 							else
 							{
-								num = 1;
+								side = 1;
 							}
-							item.v3 = this.dangong.transform.localPosition + new Vector3(30 * num * (i / 2 + 1), 0f, 0f) - base.transform.localPosition;
+							item.v3 = this.dangong.transform.localPosition + new Vector3(30 * side * (i / 2 + 1), 0f, 0f) - base.transform.localPosition;
 							item.Star = false;
 						}
 						this.line.enabled = false;
@@ -105,9 +105,9 @@ public class Tanshe : MonoBehaviour
 			}
 			else if (Vector3.Distance(base.transform.position, this.dangong.position) < 0.5)
 			{
-				Vector3 normalized2 = (base.transform.position - this.dangong.position).normalized;
-				normalized2 *= 0.5f;
-				base.transform.position = normalized2 + this.dangong.position;
+				Vector3 normalized = (base.transform.position - this.dangong.position).normalized;
+				normalized *= 0.5f;
+				base.transform.position = normalized + this.dangong.position;
 			}
 			// v2 is the launch vector from the pull point back to the anchor; it is handed to the
 			// piece on release.
@@ -163,16 +163,16 @@ public class Tanshe : MonoBehaviour
 			for (int i = 0; i < this.gm.branch; i++)
 			{
 				Item item = this.Itemcreat(false);
-				int num = (i + 2) % 2;
-				if (num > 0)
+				int side = (i + 2) % 2;
+				if (side > 0)
 				{
-					num = -1;
+					side = -1;
 				}
 				else
 				{
-					num = 1;
+					side = 1;
 				}
-				item.v3 = this.dangong.transform.localPosition + new Vector3(30 * num * (i / 2 + 1), 0f, 0f) - base.transform.localPosition;
+				item.v3 = this.dangong.transform.localPosition + new Vector3(30 * side * (i / 2 + 1), 0f, 0f) - base.transform.localPosition;
 				item.Star = false;
 			}
 			this.line.enabled = false;
@@ -237,28 +237,28 @@ public class Tanshe : MonoBehaviour
 
 	public Item Itemcreat(bool gmitem = true)
 	{
-		GameObject gameObject = LomList._instace.Pop();
-		gameObject.transform.SetParent(this.itemcos, false);
+		GameObject go = LomList._instace.Pop();
+		go.transform.SetParent(this.itemcos, false);
 		if (gmitem)
 		{
 			// Only a newly loaded piece ends the shot; the extra pieces of a release or a split
 			// leave the pull as it is.
 			this.isClick = 0;
-			this.gm.item = gameObject;
+			this.gm.item = go;
 		}
-		Item component = gameObject.GetComponent<Item>();
-		component.tanshe = base.gameObject;
+		Item item = go.GetComponent<Item>();
+		item.tanshe = base.gameObject;
 		// A one-shot gm.Item_id overrides the queued id and is cleared to -1 after one use.
 		if (this.gm.Item_id == -1)
 		{
-			component.Setid(this.itemidlist[0]);
+			item.Setid(this.itemidlist[0]);
 		}
 		else
 		{
-			component.Setid(this.gm.Item_id);
+			item.Setid(this.gm.Item_id);
 			this.gm.Item_id = -1;
 		}
-		return component;
+		return item;
 	}
 
 	public Transform dangong;

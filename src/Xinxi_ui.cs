@@ -30,13 +30,13 @@ public class Xinxi_ui : MonoBehaviour
 			// 0.5, so once shown the message pulses and never drops below about half alpha.
 			if (this.text.color.a >= 0.95)
 			{
-				this.aple = true;
+				this.fading = true;
 			}
 			else if (this.text.color.a <= 0.5)
 			{
-				this.aple = false;
+				this.fading = false;
 			}
-			if (this.aple)
+			if (this.fading)
 			{
 				this.ColorAlpha -= Time.deltaTime / 2f;
 			}
@@ -67,5 +67,5 @@ public class Xinxi_ui : MonoBehaviour
 
 	public float ColorAlpha;
 
-	private bool aple;
+	private bool fading;
 }
